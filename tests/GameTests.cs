@@ -145,7 +145,7 @@ public class GameTests : IDisposable
         for (int i = 0; i < 3; i++)
         {
             candles[i] = Make<CandelbraCandle>("candle" + i, puzzle.gameObject);
-            Make<Transform>("flame", candles[i].gameObject);
+            new GameObject("flame").transform.parent = candles[i].transform;
             candles[i].puzzle = puzzle;
             candles[i].toggleCandles = new CandelbraCandle[0];
             candles[i].Send("Start");
@@ -255,7 +255,7 @@ public class GameTests : IDisposable
             cards[i] = Make<Card>("card" + i);
             cards[i].cardPuzzle = puzzle;
             cards[i].cardID = i + 1;
-            cards[i].homePos = Make<Transform>("home" + i);
+            cards[i].homePos = new GameObject("home" + i).transform;
             cards[i].gameObject.AddComponent<Halo>().enabled = false;
         }
         cards[0].homePos.position = new Vector3(0, -1, 0);
@@ -289,7 +289,7 @@ public class GameTests : IDisposable
     public void TagsAreFoundHungTakenOffAndFinishOnTheirOwnNails()
     {
         NailPuzzle puzzle = Make<NailPuzzle>("nails");
-        puzzle.tagPos = new[] { Make<Transform>("tagPos") };
+        puzzle.tagPos = new[] { new GameObject("tagPos").transform };
         puzzle.tagPos[0].position = new Vector3(5, 0, 0);
         var nails = new Nail[2];
         var tags = new Tag[2];
@@ -303,7 +303,7 @@ public class GameTests : IDisposable
             tags[i].tagID = i + 1;
             tags[i].gameObject.AddComponent<Halo>();
         }
-        tags[0].homePos = Make<Transform>("home");
+        tags[0].homePos = new GameObject("home").transform;
         tags[0].homePos.position = new Vector3(0, -1, 0);
         tags[1].isLost = true;
         int finished = 0;
@@ -358,7 +358,7 @@ public class GameTests : IDisposable
         CardPuzzle puzzle = Make<CardPuzzle>("puzzle");
         PuzzleDoor door = Make<PuzzleDoor>("door");
         door.puzzle = puzzle.gameObject;
-        door.endPosition = Make<Transform>("open");
+        door.endPosition = new GameObject("open").transform;
         door.endPosition.position = new Vector3(0, 0, 2);
         PuzzleFinishActivator activator = Make<PuzzleFinishActivator>("activator");
         activator.puzzleToFinish = puzzle.gameObject;
