@@ -35,7 +35,10 @@ public class StartingText : MonoBehaviour
     void Update()
     {
         if (Input.GetMouseButtonDown(0))
+        {
             gameObject.SetActive(false);
+            textShowed = true;
+        }
 
         if (goAway)
         {

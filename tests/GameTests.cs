@@ -447,13 +447,13 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void AClickHidesTheIntroWithoutMarkingItShown()
+    public void AClickSkipsTheIntroAndMarksItShown()
     {
         StartingText intro = Intro();
         Input.down[0] = true;
         intro.Send("Update");
         Assert.False(intro.gameObject.activeSelf);
-        Assert.False(StartingText.textShowed);
+        Assert.True(StartingText.textShowed);
     }
 
     [Fact]
