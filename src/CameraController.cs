@@ -84,10 +84,10 @@ public class CameraController : MonoBehaviour
         euler.z = 0;
         // Keeps pitch near straight up or down from wrapping. For example, x of 95 gives 275,
         // which is over 269, so x becomes 89.
-        float ccc = (euler.x + 180) % 360;
-        if (ccc > 269)
+        float shiftedPitch = (euler.x + 180) % 360;
+        if (shiftedPitch > 269)
             euler.x = 89;
-        if (ccc < 91)
+        if (shiftedPitch < 91)
             euler.x = 271;
         transform.rotation = Quaternion.Euler(euler);
     }
