@@ -60,7 +60,7 @@ public class CameraController : MonoBehaviour
             {
                 // Every MoveablePosition object needs a child named cameraPos, or this throws.
                 currentTransform = obj.transform.Find("cameraPos").GetComponent<Transform>();
-                currentPositionObject = obj.gameObject;
+                currentPositionObject = obj;
                 // The marker is hidden while the camera is at it, so it can't be clicked again;
                 // GoBack shows it once more.
                 currentPositionObject.SetActive(false);

@@ -23,7 +23,7 @@ public class PaintingPuzzle : MonoBehaviour, IPuzzle {
     internal void DifferenceFound(PaintingPuzzleDifference diff)
     {
         AudioSource.PlayClipAtPoint(ripSound, transform.position);
-        GameObject ripClone = (GameObject)Instantiate(ripSprite);
+        GameObject ripClone = Instantiate(ripSprite);
         // Rip clones become children too, after the count has already been taken.
         ripClone.transform.parent = transform;
         ripClone.transform.position = diff.gameObject.transform.position;
