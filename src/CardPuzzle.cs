@@ -57,23 +57,23 @@ public class CardPuzzle : MonoBehaviour, IPuzzle
         }
     }
 
-    public void CardClicked(Card tag)
+    public void CardClicked(Card card)
     {
         if (finished)
             return;
 
         // not in slot select
-        if (tag.curSlot == null) {
+        if (card.curSlot == null) {
             // A second loose card can't take over the selection until the first is placed.
             if (selectedCard == null) {
-                selectedCard = tag;
+                selectedCard = card;
                ((Behaviour)selectedCard.gameObject.GetComponent("Halo")).enabled = true;
             }
         } else {
             // A placed card returns to homePos and its slot is cleared to 0.
-            tag.transform.position = tag.homePos.position;
-            tag.curSlot.hasCard = 0;
-            tag.curSlot = null;
+            card.transform.position = card.homePos.position;
+            card.curSlot.hasCard = 0;
+            card.curSlot = null;
         }
     }
 }
