@@ -8,14 +8,14 @@ public class FakeCard : MonoBehaviour {
     void Start()
     {
         // Subscribes before hiding itself; the handler is what turns it back on.
-        puzzle.GetComponent<IPuzzle>().onFinished += CandlePuzzle_onFinished;
+        puzzle.GetComponent<IPuzzle>().onFinished += onPuzzleFinished;
 
         gameObject.SetActive(false);
 
         actualCard.SetActive(false);
     }
 
-    void CandlePuzzle_onFinished(object o, System.EventArgs ea)
+    void onPuzzleFinished(object o, System.EventArgs ea)
     {
         gameObject.SetActive(true);
     }
