@@ -17,7 +17,7 @@ public class CandlePuzzle : MonoBehaviour, IPuzzle
             if (!piece.locked) {
                 // Random.Range with ints returns 0 to 3, giving a start turn of 0, 90, 180 or 270
                 // degrees.
-                piece.transform.Rotate(Vector3.forward, (Mathf.Round(UnityEngine.Random.Range(0, 4)) * 90));
+                piece.transform.Rotate(Vector3.forward, UnityEngine.Random.Range(0, 4) * 90);
             }
 
         // Every position must be cleared before any flow starts, or stale colours would stop wax

@@ -82,11 +82,6 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1, 1);
     }
 
-    public static class Mathf
-    {
-        public static float Round(float f) => MathF.Round(f);
-    }
-
     public static class Random
     {
         static readonly System.Random random = new System.Random();
